@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CollidersLinkToObstacle : MonoBehaviour
+{
+    public Obstacle obstacle;
+}
