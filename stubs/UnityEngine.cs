@@ -175,10 +175,13 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             bool was = activeInHierarchy;
+            // Deactivation reaches what was active in the hierarchy before it, activation what is after.
+            var changed = was ? Subtree().Where(o => o.activeInHierarchy).ToList() : null;
             active = value;
             if (was != activeInHierarchy && !Engine.loading)
             {
-                foreach (MonoBehaviour b in Subtree().Where(o => o.activeInHierarchy == value).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+                changed = changed ?? Subtree().Where(o => o.activeInHierarchy).ToList();
+                foreach (MonoBehaviour b in changed.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
                 {
                     if (value)
                     {
