@@ -37,6 +37,7 @@ public class GoogleMobileAdsScript : MonoBehaviour
         if (!noAds)
         {
             RequestInterstitialVideo();            
+            RequestBanner();
         }
         // Rewarded ads load even with no-ads set; only interstitials are skipped.
         RequestContinueAd();
@@ -120,10 +121,18 @@ public class GoogleMobileAdsScript : MonoBehaviour
 
     public void hideBanner()
     {
+        if (bannerView != null)
+        {
+            bannerView.Hide();
+        }
     }
 
     public void showBanner()
     {
+        if (bannerView != null)
+        {
+            bannerView.Show();
+        }
     }
 
     private void RequestDiamondAd()

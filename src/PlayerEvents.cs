@@ -190,6 +190,7 @@ public class PlayerEvents : MonoBehaviour
         if (other.gameObject.CompareTag("CollectableRed"))
         {
             allDiamonds++;
+            PlayerPrefs.SetInt("allDiamonds", allDiamonds);
             other.gameObject.SetActive(false);
             PlayerPrefs.SetInt("redDiamonds", PlayerPrefs.GetInt("redDiamonds") + 1);
             checkDiamondAchievement();
@@ -198,12 +199,9 @@ public class PlayerEvents : MonoBehaviour
         if (other.gameObject.CompareTag("CollectableBlue"))
         {
             allDiamonds++;
-            // Only allDiamonds is created here and only with the value 1; the running count stays
-            // in the allDiamonds field, and only blue pickups create the key.
-            if(!PlayerPrefs.HasKey("allDiamonds"))
-            {
-                PlayerPrefs.SetInt("allDiamonds", 1);
-            }
+            // The running total of every diamond ever collected is stored on each pickup, so it
+            // carries over to the next scene load.
+            PlayerPrefs.SetInt("allDiamonds", allDiamonds);
             other.gameObject.SetActive(false);
             PlayerPrefs.SetInt("blueDiamonds", PlayerPrefs.GetInt("blueDiamonds") + 1);
             checkDiamondAchievement();
