@@ -141,11 +141,14 @@ public static class Host
     }
 
     /// <summary>
-    /// Presses the command's button that is on screen: down, up, then its click.
+    /// Presses the command's button that is on screen: down, up, then its click. The end menu,
+    /// once shown, covers the continue offer.
     /// </summary>
     static bool Press(string command, bool tell = true)
     {
-        var found = Scene.buttons.TryGetValue(command, out var list) ? list.FirstOrDefault(b => b.button.activeInHierarchy) : default;
+        var found = Scene.buttons.TryGetValue(command, out var list)
+            ? list.FirstOrDefault(b => b.button.activeInHierarchy && !(Scene.endMenu.activeSelf && b.button.transform.parent == Scene.continueOffer.transform))
+            : default;
         if (found.button == null)
         {
             if (tell)
@@ -184,8 +187,8 @@ public static class Host
         string screen = Scene.shop.activeInHierarchy ? "shop"
             : Scene.startScreen.activeInHierarchy ? "start"
             : !Scene.shadow.activeInHierarchy ? (Time.timeScale == 0f ? "game (frozen)" : "game")
-            : Scene.continueOffer.activeSelf ? "continue offer"
-            : Scene.endMenu.activeSelf ? "end menu" : "paused";
+            : Scene.endMenu.activeSelf ? "end menu"
+            : Scene.continueOffer.activeSelf ? "continue offer" : "paused";
         string best = Scene.score.highScoreText.text;
         return string.Format(CultureInfo.InvariantCulture,
             "t={0:0.00} screen={1} level={2} score={3} best={4} speed={5:0.#} x={6:0.00} red={7} blue={8} obstacles={9} trail={10}",
