@@ -186,7 +186,7 @@ public static class Host
     {
         string screen = Scene.shop.activeInHierarchy ? "shop"
             : Scene.startScreen.activeInHierarchy ? "start"
-            : !Scene.shadow.activeInHierarchy ? (Time.timeScale == 0f ? "game (frozen)" : "game")
+            : !Scene.shadow.activeInHierarchy ? "game"
             : Scene.endMenu.activeSelf ? "end menu"
             : Scene.continueOffer.activeSelf ? "continue offer" : "paused";
         string best = Scene.score.highScoreText.text;
