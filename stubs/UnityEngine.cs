@@ -428,6 +428,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Checked lazily, so a script hidden or destroyed earlier in the same pass is skipped.
+        /// </summary>
         static IEnumerable<MonoBehaviour> Running()
         {
             return behaviours.ToList().Where(b => !b.gameObject.destroyed && b.gameObject.activeInHierarchy);
@@ -465,10 +468,7 @@ namespace UnityEngine
             Time.time += scaled;
             foreach (MonoBehaviour b in Running().Where(b => b.started))
             {
-                if (b.gameObject.activeInHierarchy)
-                {
-                    Call(b, "Update");
-                }
+                Call(b, "Update");
             }
             foreach (Coroutine c in coroutines.ToList())
             {
