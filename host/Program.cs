@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using GoogleMobileAds;
@@ -92,6 +93,10 @@ public static class Host
                 {
                     Console.WriteLine("(open the shop and name a skin from 0 to 11)");
                 }
+                else if (command == "preview" && !Scene.locks[skin].gameObject.activeSelf)
+                {
+                    Console.WriteLine("(skin " + skin + " is open)");
+                }
                 else if (command == "preview")
                 {
                     Scene.preview.previewSkin(skin);
@@ -113,10 +118,12 @@ public static class Host
                 AdNetwork.fills = false;
                 break;
             case "ok":
-                foreach (SelfDisable popup in Engine.Active().Select(o => o.GetComponent<SelfDisable>()).Where(p => p != null).ToList())
+                if (Popups.Count == 0)
                 {
-                    popup.Suicide();
+                    Console.WriteLine("(no ok button on this screen)");
+                    return;
                 }
+                Popups.ForEach(popup => popup.Suicide());
                 break;
             case "quit":
                 if (!Press("quit", false))
@@ -182,18 +189,24 @@ public static class Host
         Scene.ball.SendMessage("OnTriggerEnter", target);
     }
 
+    /// <summary>
+    /// The "thanks" popups up, each a copy of the prefab that the ads manager keeps.
+    /// </summary>
+    static List<SelfDisable> Popups => Engine.Active().Select(o => o.GetComponent<SelfDisable>()).Where(p => p != null).ToList();
+
     public static string Status()
     {
-        string screen = Scene.shop.activeInHierarchy ? "shop"
+        string screen = Popups.Count > 0 ? "thanks"
+            : Scene.shop.activeInHierarchy ? "shop"
             : Scene.startScreen.activeInHierarchy ? "start"
             : !Scene.shadow.activeInHierarchy ? "game"
             : Scene.endMenu.activeSelf ? "end menu"
             : Scene.continueOffer.activeSelf ? "continue offer" : "paused";
         string best = Scene.score.highScoreText.text;
         return string.Format(CultureInfo.InvariantCulture,
-            "t={0:0.00} screen={1} level={2} score={3} best={4} speed={5:0.#} x={6:0.00} red={7} blue={8} obstacles={9} trail={10}",
+            "t={0:0.00} screen={1} level={2} score={3} best={4} speed={5:0.#} x={6:0.00} red={7} blue={8} obstacles={9} trail={10} skin={11}",
             Time.time, screen, PlayerPrefs.GetInt("maxLevel"), Scene.score.getScore(), best == "" ? PlayerPrefs.GetInt("HighScore").ToString() : best,
             Scene.variables.speedOfObstacles, Scene.ball.transform.position.x, PlayerPrefs.GetInt("redDiamonds"), PlayerPrefs.GetInt("blueDiamonds"),
-            Engine.Active().Count(o => o.GetComponent<Obstacle>() != null), Scene.trail.positionCount);
+            Engine.Active().Count(o => o.GetComponent<Obstacle>() != null), Scene.trail.positionCount, PlayerPrefs.GetInt("currentSkin"));
     }
 }

@@ -144,8 +144,9 @@ public static class Scene
         {
             locks[i].colorIndex = i;
         }
-        // Skin 0 is open from the start; skins 1, 5 and 11, which have no price, open at levels.
-        foreach (var (skin, level) in new[] { (0, 1), (1, 30), (5, 90), (11, 150) })
+        // Skins 0 and 2 are open from the start; skins 1, 5 and 11, which have no price either,
+        // open at levels.
+        foreach (var (skin, level) in new[] { (0, 1), (2, 1), (1, 30), (5, 90), (11, 150) })
         {
             locks[skin].checkLevel = true;
             locks[skin].level = level;

@@ -204,6 +204,11 @@ public class JobTests : GameTest
         Assert.Equal(1, Printed("not enough diamonds"));
         Assert.Equal(50, Pref("redDiamonds"));
         Assert.Equal(0, Pref("Skin3"));
+
+        Run("preview 2");
+        Assert.Equal(1, Printed("(skin 2 is open)"));
+        Assert.Equal(50, Pref("redDiamonds"));
+        Assert.Equal(1, Pref("unlockedSkins"));
     }
 
     [Fact]
@@ -248,9 +253,11 @@ public class JobTests : GameTest
         Run("restart");
 
         Assert.Equal(1, Printed("[ads] shown: YOUR_INTERSTITIAL_VIDEO_AD_UNIT_ID"));
-        SelfDisable popup = Engine.Active().Select(o => o.GetComponent<SelfDisable>()).Single(p => p != null);
+        Assert.Equal("thanks", ScreenShown);
         Run("ok");
-        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal("game", ScreenShown);
+        Run("ok");
+        Assert.Equal(1, Printed("(no ok button on this screen)"));
     }
 
     [Fact]

@@ -224,10 +224,10 @@ public class RuleTests : GameTest
     public void LocksOpenByLevelOrPurchase()
     {
         PlayerPrefs.SetInt("maxLevel", 30);
-        PlayerPrefs.SetInt("Skin2", 1);
+        PlayerPrefs.SetInt("Skin6", 1);
         Host.Launch();
         Run("shop");
-        Assert.Equal(new[] { 0, 1, 2 }, Enumerable.Range(0, 12).Where(i => !Scene.locks[i].gameObject.activeSelf));
+        Assert.Equal(new[] { 0, 1, 2, 6 }, Enumerable.Range(0, 12).Where(i => !Scene.locks[i].gameObject.activeSelf));
         Run("skin 5");
         Assert.Equal(0, Pref("currentSkin"));
     }
