@@ -118,12 +118,13 @@ public static class Host
                 AdNetwork.fills = false;
                 break;
             case "ok":
-                if (Popups.Count == 0)
+                List<SelfDisable> popups = Popups;
+                if (popups.Count == 0)
                 {
                     Console.WriteLine("(no ok button on this screen)");
                     return;
                 }
-                Popups.ForEach(popup => popup.Suicide());
+                popups.ForEach(popup => popup.Suicide());
                 break;
             case "quit":
                 if (!Press("quit", false))
