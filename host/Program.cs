@@ -149,8 +149,8 @@ public static class Host
     }
 
     /// <summary>
-    /// Presses the command's button that is on screen: down, up, then its click. The end menu,
-    /// once shown, covers the continue offer.
+    /// Presses the command's button that is on screen: down, up, then its click, after the Start of
+    /// a button shown in the last frame. The end menu, once shown, covers the continue offer.
     /// </summary>
     static bool Press(string command, bool tell = true)
     {
@@ -165,6 +165,7 @@ public static class Host
             }
             return false;
         }
+        Engine.StartPending();
         found.button.SendMessage("OnMouseDown");
         found.button.SendMessage("OnMouseUp");
         found.click();

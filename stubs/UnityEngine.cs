@@ -437,10 +437,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: Start for scripts not started yet, FixedUpdate at steps of fixedDeltaTime of
-        /// scaled time, Update, coroutines, then the objects destroyed during the frame.
+        /// Start for the scripts not started yet, as at the beginning of a frame, before its input.
         /// </summary>
-        public static void Step()
+        public static void StartPending()
         {
             List<MonoBehaviour> pending;
             while ((pending = Running().Where(b => !b.started).ToList()).Count > 0)
@@ -451,6 +450,15 @@ namespace UnityEngine
                     Call(b, "Start");
                 }
             }
+        }
+
+        /// <summary>
+        /// One frame: Start for scripts not started yet, FixedUpdate at steps of fixedDeltaTime of
+        /// scaled time, Update, coroutines, then the objects destroyed during the frame.
+        /// </summary>
+        public static void Step()
+        {
+            StartPending();
             frame++;
             Time.realtimeSinceStartup += FrameTime;
             float scaled = FrameTime * Time.timeScale;

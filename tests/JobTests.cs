@@ -247,7 +247,7 @@ public class JobTests : GameTest
     {
         Host.Launch();
         PlayFor(61f);
-        Run("hit", "release", "wait 4", "nothanks");
+        Run("hit", "wait 3", "nothanks");
         Assert.Equal("end menu", ScreenShown);
 
         Run("restart");
