@@ -97,18 +97,20 @@ public class GoogleMobileAdsScript : MonoBehaviour
                                         AddTestDevice("YOUR_TEST_DEVICE_ID").
                                         Build();
 
+        // LoadAd runs asynchronously, so the text ad is loaded only once the video ad fails to load.
+        interstitial.OnAdFailedToLoad += this.HandleInterstitialVideoFailedToLoad;
+        interstitial.OnAdClosed += this.HandleInterstitialClosed;
         interstitial.LoadAd(request);
-        // LoadAd runs asynchronously, so IsLoaded is almost always still false here and the text
-        // ad is then loaded instead.
-        if (!interstitial.IsLoaded())
-        {
-            RequestInterstitialText();
-        }
+    }
+
+    private void HandleInterstitialVideoFailedToLoad(object sender, System.EventArgs e)
+    {
+        RequestInterstitialText();
     }
 
     private void RequestInterstitialText()
     {
-        interstitial = null;
+        interstitial.Destroy();
         string adUnitId = "YOUR_INTERSTITIAL_TEXT_AD_UNIT_ID";
 
         interstitial = new InterstitialAd(adUnitId);
@@ -116,7 +118,16 @@ public class GoogleMobileAdsScript : MonoBehaviour
                                         AddTestDevice("YOUR_TEST_DEVICE_ID").
                                         Build();
 
+        interstitial.OnAdClosed += this.HandleInterstitialClosed;
         interstitial.LoadAd(request);
+    }
+
+    /// <summary>
+    /// A shown interstitial is destroyed once closed; the field already holds the next one.
+    /// </summary>
+    private void HandleInterstitialClosed(object sender, System.EventArgs e)
+    {
+        ((InterstitialAd)sender).Destroy();
     }
 
     public void hideBanner()

@@ -54,7 +54,11 @@ public class PlayerEvents : MonoBehaviour
         {
             meshColliders[i] = meshes[i].GetComponent<MeshCollider>();
             rigidbodies[i] = meshes[i].GetComponent<Rigidbody>();
+            // The poses at rest, for a continue after a crash without shattering.
+            positions[i] = meshes[i].transform.localPosition;
+            rotations[i] = meshes[i].transform.rotation;
         }
+        Time.fixedDeltaTime = 0.02f;
 
         gameEnded = false;
     }
@@ -170,7 +174,8 @@ public class PlayerEvents : MonoBehaviour
             GetComponentInParent<PlayerKinematics>().endGame();
             line.SetActive(false);
 
-            // A shorter physics step gives smoother fragment motion.
+            // A shorter physics step gives smoother fragment motion; a continue or a new run sets
+            // the usual 0.02 back.
             Time.fixedDeltaTime = 0.01f;
             if (PlayerPrefs.GetInt("Destruct") == 1)
             {
@@ -280,6 +285,7 @@ public class PlayerEvents : MonoBehaviour
         continueGameMenu.SetActive(false);
         line.SetActive(true);
         Time.timeScale = 1f;
+        Time.fixedDeltaTime = 0.02f;
         gameEnded = false;
         continuedGame = true;
         baBahStatus = false;

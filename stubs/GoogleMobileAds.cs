@@ -52,12 +52,15 @@ namespace GoogleMobileAds.Api
     }
 
     /// <summary>
-    /// One ad of a unit: it fills on load and shows once.
+    /// One ad of a unit: it fills on load, or says it failed, and shows once, then closes.
     /// </summary>
     public abstract class Ad
     {
         protected readonly string adUnitId;
         protected bool loaded;
+
+        public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<AdErrorEventArgs> OnAdFailedToLoad;
 
         protected Ad(string adUnitId)
         {
@@ -69,6 +72,10 @@ namespace GoogleMobileAds.Api
         public virtual void LoadAd(AdRequest request)
         {
             loaded = AdNetwork.fills;
+            if (!loaded)
+            {
+                OnAdFailedToLoad?.Invoke(this, new AdErrorEventArgs());
+            }
         }
 
         public virtual void Show()
@@ -78,6 +85,7 @@ namespace GoogleMobileAds.Api
                 loaded = false;
                 Console.WriteLine("[ads] shown: " + adUnitId);
                 Shown();
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -91,26 +99,23 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string adUnitId) : base(adUnitId)
         {
         }
+
+        /// <summary>
+        /// Releases the ad: it no longer shows.
+        /// </summary>
+        public void Destroy()
+        {
+            loaded = false;
+        }
     }
 
     public class RewardedAd : Ad
     {
         public event EventHandler<Reward> OnUserEarnedReward;
-        public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<AdErrorEventArgs> OnAdFailedToLoad;
         public event EventHandler<AdErrorEventArgs> OnAdFailedToShow;
 
         public RewardedAd(string adUnitId) : base(adUnitId)
         {
-        }
-
-        public override void LoadAd(AdRequest request)
-        {
-            base.LoadAd(request);
-            if (!loaded)
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdErrorEventArgs());
-            }
         }
 
         public override void Show()
@@ -125,7 +130,6 @@ namespace GoogleMobileAds.Api
         protected override void Shown()
         {
             OnUserEarnedReward?.Invoke(this, new Reward());
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 
