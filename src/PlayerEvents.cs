@@ -26,7 +26,7 @@ public class PlayerEvents : MonoBehaviour
     Rigidbody[] rigidbodies = new Rigidbody[12];
     public GameObject[] meshes;
     bool gameEnded;
-    bool baBahStatus;
+    bool shattered;
     float savedSpeed;
     Vector3[] positions = new Vector3[12];
     Quaternion[] rotations = new Quaternion[12];
@@ -67,7 +67,7 @@ public class PlayerEvents : MonoBehaviour
     /// Swaps the whole ball for its fragments and throws them forward using the speed saved at the
     /// crash.
     /// </summary>
-    void BaBah()
+    void Shatter()
     {
         wholeSphere.SetActive(false);
         partedSphere.SetActive(true);
@@ -104,7 +104,7 @@ public class PlayerEvents : MonoBehaviour
         }
         slowRigids = WaitAndSlow();
         StartCoroutine(slowRigids);
-        baBahStatus = true;
+        shattered = true;
     }
 
     IEnumerator WaitAndSlow()
@@ -165,7 +165,7 @@ public class PlayerEvents : MonoBehaviour
             pauser.SetActive(false);
             gameEnded = true;
             savedOther = other;
-            // Disabling the collider blocks more hits in the same frame; baBahStatus also stops
+            // Disabling the collider blocks more hits in the same frame; shattered also stops
             // handling while the ball is shattered.
             other.enabled = false;
             variables.endTime();
@@ -181,7 +181,7 @@ public class PlayerEvents : MonoBehaviour
             {
                 coroutine = WaitAndEnd(2f);
                 StartCoroutine(coroutine);
-                BaBah();
+                Shatter();
             }
             else
             {
@@ -248,7 +248,7 @@ public class PlayerEvents : MonoBehaviour
 
     private void OnCollisionEnter(Collision other)
     {
-        if (!baBahStatus)
+        if (!shattered)
         {
             TriggerEntered(other.collider);
         }
@@ -256,7 +256,7 @@ public class PlayerEvents : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (!baBahStatus)
+        if (!shattered)
         {
             TriggerEntered(other);
         }
@@ -288,7 +288,7 @@ public class PlayerEvents : MonoBehaviour
         Time.fixedDeltaTime = 0.02f;
         gameEnded = false;
         continuedGame = true;
-        baBahStatus = false;
+        shattered = false;
         mainCamera.SetTrigger("Normal");
 
         for (int i = 0; i < 12; i++)
