@@ -16,7 +16,7 @@ public class ContinueScript : MonoBehaviour
     public Animator progressBar;
     public GoogleMobileAdsScript ads;
     private IEnumerator coroutine1s;
-    private IEnumerator coroutine2s;
+    private IEnumerator coroutine3andHalfSec;
     // Start is called before the first frame update
     void Start()
     {
@@ -30,11 +30,11 @@ public class ContinueScript : MonoBehaviour
         // Realtime waits keep running while Time.timeScale is 0.
         yield return new WaitForSecondsRealtime(1);
         noThanks.SetActive(true);
-        coroutine2s = TwoSec();
-        StartCoroutine(coroutine2s);
+        coroutine3andHalfSec = ThreeAndHalfSec();
+        StartCoroutine(coroutine3andHalfSec);
     }
 
-    private IEnumerator TwoSec()
+    private IEnumerator ThreeAndHalfSec()
     {
         yield return new WaitForSecondsRealtime(3.5f);
         endGameMenu.SetActive(true);
