@@ -50,8 +50,7 @@ public class GoogleMobileAdsScript : MonoBehaviour
     {
         if (!timerStarted)
         {
-            IEnumerator coroutine = OneMinute();
-            StartCoroutine(coroutine);
+            StartCoroutine(OneMinute());
             timerStarted = true;
         }
     }
